@@ -1,0 +1,7 @@
+public class MoveableBlock : Player
+{
+	private void Update()
+	{
+		Step(false, false, false, false, false, false, false, false, false, false, false, false);
+	}
+}
