@@ -30,7 +30,7 @@ public class Bullet : MonoBehaviour {
 			}
 		}
 
-		RaycastHit hitData;
+		RaycastHit hitData = new RaycastHit();
 		// The line reaches one frame's travel plus a width ahead; e.g. speed 100, a 0.02 s frame,
 		// width 0.5 and direction 1 give 2 + 0.5 = 2.5 units.
 		if (!hit && Physics.Linecast(transform.position, transform.position + new Vector3(direction * speed * Time.deltaTime + bulletWidth * Mathf.Sign(direction), 0f, 0f), out hitData, LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13))) {
