@@ -24,7 +24,7 @@ public static class Levels {
 		Engine.levels["Main"] = BuildMain;
 		foreach (string side in new[] { "left", "right" }) {
 			GameObject bullet = Make("bullet_" + side);
-			bullet.AddComponent<Bullet>().bulletWidth = 0.5f;
+			bullet.AddComponent<Bullet>().bulletWidth = 0.2f;
 			Resources.Add("Prefabs/bullet_" + side, bullet);
 		}
 		foreach (string name in new[] { "explode_particles", "bullet_hit_particles", "water_particles", "blood_particles" }) {
@@ -107,8 +107,8 @@ public static class Levels {
 		player.gun = With<Animator>("sprite_gun", body).gameObject;
 		player.scuba = With<Animator>("sprite_scuba", body).gameObject;
 		player.jet = With<Animator>("sprite_jet", body).gameObject;
-		player.slide = Music("slide").GetComponent<AudioSource>();
-		player.jetpack = Music("jetpack").GetComponent<AudioSource>();
+		player.slide = Music("slide_sound").GetComponent<AudioSource>();
+		player.jetpack = Music("jetpack_sound").GetComponent<AudioSource>();
 		player.slide.transform.parent = player.jetpack.transform.parent = body.transform;
 		player.jetpackParticles = With<ParticleSystem>("jetpack_particles", body);
 		player.dashParticles = With<ParticleSystem>("dash_particles", body);
