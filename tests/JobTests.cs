@@ -233,6 +233,7 @@ public class JobTests {
 	public void TheControlPanelLaunchesTheFinale() {
 		Play.Load("Main");
 		Power power = Power.GET;
+		power.StartPowerMusic();
 		power.TurnOnWater();
 		power.TurnOnNitrogen();
 		power.TurnOnPotassium();

@@ -21,6 +21,7 @@ public class RuleTests {
 	public void TheControlPanelNamesOnlyTheFirstMissingSupplyAndLaunchesOnce() {
 		Play.Load("Main");
 		Power power = Power.GET;
+		power.StartPowerMusic();
 		string[] missing = { "Water supply missing.", "Nitrogen supply missing.", "Potassium supply missing.", "Phosphorus supply missing.", "Geolocation target not set!" };
 		Action[] supply = { power.TurnOnWater, power.TurnOnNitrogen, power.TurnOnPotassium, power.TurnOnPhosphorus, power.TurnOnGeoTargeting };
 		for (int i = 0; i < missing.Length; i++) {
