@@ -14,7 +14,7 @@ namespace UnityEngine {
 	}
 
 	public class Animator : Behaviour {
-		public Dictionary<string, object> parameters = new Dictionary<string, object>();
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
 
 		public void SetBool(string name, bool value) {
 			parameters[name] = value;
@@ -75,11 +75,9 @@ namespace UnityEngine {
 
 	// Keeps each value that an effect sets, by name.
 	public class Material : Object {
-		public Shader shader;
 		public Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public Material(Shader shader) {
-			this.shader = shader;
 		}
 
 		public void SetFloat(string name, float value) { values[name] = value; }
