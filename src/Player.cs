@@ -774,7 +774,7 @@ public class Player : MonoBehaviour {
                 if (verticalSensorsDown && vsd.point.y == y) {
                     slopeDirection  = 1.0f;
                     slopeAngle      = Quaternion.LookRotation(vsd.normal).eulerAngles.x + 90.0f;
-                    if (internalPosition.y < y && vsd.collider.gameObject.GetComponent<MovingPlatform>() != null) {
+                    if (internalPosition.y <= y && vsd.collider.gameObject.GetComponent<MovingPlatform>() != null) {
                         movingPlatform = vsd.collider.gameObject.GetComponent<MovingPlatform>();
                         movingPlatformLastX = movingPlatform.gameObject.transform.position.x;
                     }

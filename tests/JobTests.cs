@@ -328,6 +328,12 @@ public class JobTests {
 		Assert.Equal(6f, Play.Player.internalPosition.y, 1);
 		Play.Run(6f);
 		Assert.Equal(0.5f, platform.position.y);
+		Play.Load("Main");
+		Play.Find("moving_platform").GetComponent<MovingPlatform>().endPosition = new Vector3(110f, 0.5f, 0f);
+		Power.GET.TurnOn();
+		Play.At(106f, 0.5f);
+		Play.Run(5f);
+		Assert.Equal(110f, Play.Player.internalPosition.x, 1);
 	}
 
 	[Fact]
