@@ -23,7 +23,7 @@ public class Bullet : MonoBehaviour {
 			firstStep = false;
 			// The sphere sits half a width ahead in the travel direction with a half-width radius,
 			// catching anything already overlapping the spawn point before the bullet moves.
-			Collider [] hitArray = Physics.OverlapSphere(transform.position + new Vector3(direction * bulletWidth * 0.5f, 0f, 0f), bulletWidth * 0.5f, LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, owner.layer));
+			Collider [] hitArray = Physics.OverlapSphere(transform.position + new Vector3(direction * bulletWidth * 0.5f, 0f, 0f), bulletWidth * 0.5f, LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, owner.layer));
 			if (hitArray.Length > 0f) {
 				hit = true;
 				hitCollider = hitArray[0];
@@ -33,7 +33,7 @@ public class Bullet : MonoBehaviour {
 		RaycastHit hitData = new RaycastHit();
 		// The line reaches one frame's travel plus a width ahead; e.g. speed 100, a 0.02 s frame,
 		// width 0.5 and direction 1 give 2 + 0.5 = 2.5 units.
-		if (!hit && Physics.Linecast(transform.position, transform.position + new Vector3(direction * speed * Time.deltaTime + bulletWidth * Mathf.Sign(direction), 0f, 0f), out hitData, LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13))) {
+		if (!hit && Physics.Linecast(transform.position, transform.position + new Vector3(direction * speed * Time.deltaTime + bulletWidth * Mathf.Sign(direction), 0f, 0f), out hitData, LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM))) {
 			hit = true;
 			hitCollider = hitData.collider;
 		}

@@ -182,7 +182,7 @@ public class Player : MonoBehaviour {
             internalPosition + new Vector3(0.0f, height * 0.5f, 0.0f),
             Vector3.right * Mathf.Sign(direction),
             width * 0.5f,
-            (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(4, 9, 10, 12): LayerMaskHelper.EverythingBut(4, 9, 10, 12, raycastExclusion))
+            (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER): LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, raycastExclusion))
         );
 
         if (!hit) internalPosition += new Vector3(direction, 0, 0);
@@ -480,7 +480,7 @@ public class Player : MonoBehaviour {
                 internalPosition + new Vector3(0.0f, height * 0.5f, 0.0f),
                 Vector3.right * dashDirection,
                 Mathf.Abs(gsp * Time.deltaTime),
-                (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13) : LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, raycastExclusion))
+                (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM) : LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, raycastExclusion))
             )
         ) {
             dashing = false;
@@ -519,7 +519,7 @@ public class Player : MonoBehaviour {
                     Vector3.up,
                     out verticalHitInfoUp,
                     Mathf.Abs(ysp * Time.deltaTime) + height * 0.5f,
-                    (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13) : LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, raycastExclusion))
+                    (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM) : LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, raycastExclusion))
                 )
             ) {
                 verticalHitUp = true;
@@ -532,7 +532,7 @@ public class Player : MonoBehaviour {
                     Vector3.up * -1.0f,
                     out verticalHitInfoDown,
                     Mathf.Abs(ysp * Time.deltaTime) + height * 0.5f,
-                    (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13) : LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, raycastExclusion))
+                    (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM) : LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, raycastExclusion))
                 )
             ) {
                 verticalHitDown = true;
@@ -544,7 +544,7 @@ public class Player : MonoBehaviour {
                     internalPosition + new Vector3(0.0f, height * 0.5f, 0.0f),
                     Vector3.right, out horizontalHitInfoRight,
                     Mathf.Abs(xsp * Time.deltaTime) + width * 0.5f,
-                    (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13) : LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, raycastExclusion))
+                    (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM) : LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, raycastExclusion))
                 )
             ) {
                 horizontalHitRight = true;
@@ -557,7 +557,7 @@ public class Player : MonoBehaviour {
                     Vector3.right * -1.0f,
                     out horizontalHitInfoLeft,
                     Mathf.Abs(xsp * Time.deltaTime) + width * 0.5f,
-                    (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13) : LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, raycastExclusion))
+                    (raycastExclusion == -1 ? LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM) : LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, raycastExclusion))
                 )
             ) {
                 horizontalHitLeft = true;
@@ -592,7 +592,7 @@ public class Player : MonoBehaviour {
             Vector3.down,
             out vsd,
             verticalSensorsHeight * 0.5f,
-            LayerMaskHelper.EverythingBut(4, 9, 10, 12, (raycastExclusion != -1 ? raycastExclusion : 31), (platformDropDown ? 13 : 31))
+            LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, (raycastExclusion != -1 ? raycastExclusion : Layers.DISABLED), (platformDropDown ? Layers.PLATFORM : Layers.DISABLED))
         );
         RaycastHit vlsd;
         bool verticalLineSensorsDown = Physics.Raycast(
@@ -605,7 +605,7 @@ public class Player : MonoBehaviour {
             Vector3.down,
             out vlsd,
             verticalSensorsHeight * 0.5f,
-            LayerMaskHelper.EverythingBut(4, 9, 10, 12, (raycastExclusion != -1 ? raycastExclusion : 31), (platformDropDown ? 13 : 31))
+            LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, (raycastExclusion != -1 ? raycastExclusion : Layers.DISABLED), (platformDropDown ? Layers.PLATFORM : Layers.DISABLED))
         );
         if (platformDropDown) {
             platformDropDownTime += Time.deltaTime;
@@ -624,7 +624,7 @@ public class Player : MonoBehaviour {
             Vector3.up,
             out vsu,
             verticalSensorsHeight * 0.5f,
-            LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, (raycastExclusion != -1 ? raycastExclusion : 31))
+            LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, (raycastExclusion != -1 ? raycastExclusion : Layers.DISABLED))
         );
         RaycastHit vlsu;
         bool verticalLineSensorsUp = Physics.Raycast(
@@ -637,7 +637,7 @@ public class Player : MonoBehaviour {
             Vector3.up,
             out vlsu,
             verticalSensorsHeight * 0.5f,
-            LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, (raycastExclusion != -1 ? raycastExclusion : 31))
+            LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, (raycastExclusion != -1 ? raycastExclusion : Layers.DISABLED))
         );
         RaycastHit hsl;
         bool horizontalSensorsLeft = Physics.Raycast(
@@ -650,7 +650,7 @@ public class Player : MonoBehaviour {
             Vector3.left,
             out hsl,
             horizontalSensorWidth * 0.5f,
-            LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, 11, (raycastExclusion != -1 ? raycastExclusion : 31))
+            LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, Layers.PLAYER, (raycastExclusion != -1 ? raycastExclusion : Layers.DISABLED))
         );
         RaycastHit hlsl;
         bool horizontalLineSensorsLeft = Physics.Raycast(
@@ -663,7 +663,7 @@ public class Player : MonoBehaviour {
             Vector3.left,
             out hlsl,
             horizontalSensorWidth * 0.5f,
-            LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, 11, (raycastExclusion != -1 ? raycastExclusion : 31))
+            LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, Layers.PLAYER, (raycastExclusion != -1 ? raycastExclusion : Layers.DISABLED))
         );
         RaycastHit hsr;
         bool horizontalSensorsRight = Physics.Raycast(
@@ -676,7 +676,7 @@ public class Player : MonoBehaviour {
             Vector3.right,
             out hsr,
             horizontalSensorWidth * 0.5f,
-            LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, 11, (raycastExclusion != -1 ? raycastExclusion : 31))
+            LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, Layers.PLAYER, (raycastExclusion != -1 ? raycastExclusion : Layers.DISABLED))
         );
         RaycastHit hlsr;
         bool horizontalLineSensorsRight = Physics.Raycast(
@@ -689,7 +689,7 @@ public class Player : MonoBehaviour {
             Vector3.right,
             out hlsr,
             horizontalSensorWidth * 0.5f,
-            LayerMaskHelper.EverythingBut(4, 9, 10, 12, 13, 11, (raycastExclusion != -1 ? raycastExclusion : 31))
+            LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, Layers.PLAYER, (raycastExclusion != -1 ? raycastExclusion : Layers.DISABLED))
         );
 
         slopeAngle = 0.0f;
@@ -877,7 +877,7 @@ public class Player : MonoBehaviour {
                         0.0f
                     ),
                 overlapSphereRadius,
-                LayerMaskHelper.OnlyIncluding(4)
+                LayerMaskHelper.OnlyIncluding(Layers.WATER)
             ).Length > 0
         ) {
             if (!water) {
@@ -920,7 +920,7 @@ public class Player : MonoBehaviour {
                         0.0f
                     ),
                 overlapSphereRadius,
-                LayerMaskHelper.OnlyIncluding(9)
+                LayerMaskHelper.OnlyIncluding(Layers.TRIGGER)
             );
             if (solidTriggers.Length > 0) {
                 if (trigger == null) {
@@ -941,7 +941,7 @@ public class Player : MonoBehaviour {
                     0.0f
                 ),
             overlapSphereRadius,
-            LayerMaskHelper.OnlyIncluding(10)
+            LayerMaskHelper.OnlyIncluding(Layers.ELEVATOR)
         );
         isElevator = elevator.Length > 0;
 
@@ -954,7 +954,7 @@ public class Player : MonoBehaviour {
                         0.0f
                     ),
                 overlapSphereRadius,
-                LayerMaskHelper.OnlyIncluding(12)
+                LayerMaskHelper.OnlyIncluding(Layers.LADDER)
             );
             onLadder = ladder.Length > 0;
             if (onLadder) ladderX = ladder[0].gameObject.transform.position.x;
