@@ -30,7 +30,7 @@ public class PlayerController : MonoBehaviour
 		bool right  = allowInput ? Input.GetAxis("Horizontal") > 0.5f : false;
 		bool left  = allowInput ? Input.GetAxis("Horizontal") < -0.5f : false;
 		bool jump = allowInput ? Input.GetButtonDown("Jump") : false;
-		bool jumpHold = allowInput ? Input.GetButtonUp("Jump") : false;
+		bool endJump = allowInput ? Input.GetButtonUp("Jump") : false;
 		bool sprint = allowInput ? Mathf.Abs(Input.GetAxis("Sprint")) > 0.1f || Input.GetButton("Sprint") : false;
 		bool drift = allowInput ? Input.GetButton("Drift") : false;
 		bool fly = allowInput ? Input.GetButton("Fly") : false;
@@ -41,7 +41,7 @@ public class PlayerController : MonoBehaviour
 		bool up = allowInput ? Input.GetAxis("Vertical") > 0.5f : false;
 		bool down = allowInput ? Input.GetAxis("Vertical") < -0.5f : false;
 		
-		player.Step(right, left, jump, jumpHold, sprint, drift, fly, flyDown, dash, shoot, up, down);
+		player.Step(right, left, jump, endJump, sprint, drift, fly, flyDown, dash, shoot, up, down);
 	}
 
 }
