@@ -24,7 +24,7 @@ public class Bullet : MonoBehaviour {
 			// The sphere sits half a width ahead in the travel direction with a half-width radius,
 			// catching anything already overlapping the spawn point before the bullet moves.
 			Collider [] hitArray = Physics.OverlapSphere(transform.position + new Vector3(direction * bulletWidth * 0.5f, 0f, 0f), bulletWidth * 0.5f, LayerMaskHelper.EverythingBut(Layers.WATER, Layers.TRIGGER, Layers.ELEVATOR, Layers.LADDER, Layers.PLATFORM, owner.layer));
-			if (hitArray.Length > 0f) {
+			if (hitArray.Length > 0) {
 				hit = true;
 				hitCollider = hitArray[0];
 			}
