@@ -51,11 +51,11 @@ public class Bullet : MonoBehaviour {
 				Shake.Explode();
 			}
 			else {
-				GameObject blood = Prefabs.Fetch("bullet_hit_particles");
+				GameObject impact = Prefabs.Fetch("bullet_hit_particles");
 				// hitData is only filled by the linecast, so a first-frame sphere hit falls back
 				// to the bullet's own position.
-				blood.transform.position = hitData.collider != null ? hitData.point : transform.position;
-				blood.GetComponent<ParticleSystem>().Play();
+				impact.transform.position = hitData.collider != null ? hitData.point : transform.position;
+				impact.GetComponent<ParticleSystem>().Play();
 			}
 
 			Destroy(gameObject);
