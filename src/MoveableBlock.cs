@@ -2,6 +2,6 @@ public class MoveableBlock : Player
 {
 	private void Update()
 	{
-		Step(false, false, false, false, false, false, false, false, false, false, false, false);
+		Step();
 	}
 }
