@@ -720,7 +720,7 @@ public class Player : MonoBehaviour {
                 }
                 if (runLeft && !air && horizontalSensorsLeft && horizontalLineSensorsLeft) groundPush = true;
                 if (runLeft && !air) {
-                    if (horizontalSensorsLeft && ((horizontalSensorsLeft && hsl.collider.gameObject.GetComponent<MoveableBlock>() != null))) moveableBlock = hsl.collider.gameObject.GetComponent<MoveableBlock>();
+                    if (horizontalSensorsLeft && hsl.collider.gameObject.GetComponent<MoveableBlock>() != null) moveableBlock = hsl.collider.gameObject.GetComponent<MoveableBlock>();
                     else if (horizontalLineSensorsLeft && hlsl.collider.gameObject.GetComponent<MoveableBlock>() != null) moveableBlock = hlsl.collider.gameObject.GetComponent<MoveableBlock>();
                 }
                 if (moveableBlock == null && gsp < 0) gsp = 0;
@@ -749,7 +749,7 @@ public class Player : MonoBehaviour {
                 }
                 if (runRight && !air && horizontalSensorsRight && horizontalLineSensorsRight) groundPush = true;
                 if (runRight && !air) {
-                    if (horizontalSensorsRight && ((horizontalSensorsRight && hsr.collider.gameObject.GetComponent<MoveableBlock>() != null))) moveableBlock = hsr.collider.gameObject.GetComponent<MoveableBlock>();
+                    if (horizontalSensorsRight && hsr.collider.gameObject.GetComponent<MoveableBlock>() != null) moveableBlock = hsr.collider.gameObject.GetComponent<MoveableBlock>();
                     else if (horizontalLineSensorsRight && hlsr.collider.gameObject.GetComponent<MoveableBlock>() != null) moveableBlock = hlsr.collider.gameObject.GetComponent<MoveableBlock>();
                 }
                 if (moveableBlock == null && gsp > 0) gsp = 0;
