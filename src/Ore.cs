@@ -22,6 +22,6 @@ public class Ore : Trigger
 			Power.GET.CollectPhosphorite();
 		}
 		Audio.Play(powerUpSoundPath, 0f, powerUpSoundGroupName);
-		UnityEngine.Object.Destroy(gameObject);
+		Destroy(gameObject);
 	}
 }
